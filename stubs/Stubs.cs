@@ -137,7 +137,8 @@ namespace RoR2
             body.AddComponent<CharacterModel>().baseRendererInfos = new[] { new CharacterModel.RendererInfo { defaultMaterial = new Material() } };
             for (int i = 0; i < 4; i++)
                 body.components.Add(new GameObject().AddComponent<Renderer>());
-            return (GameObject)(Resources.assets["Prefabs/CharacterBodies/" + name] = body);
+            Resources.assets["Prefabs/CharacterBodies/" + name] = body;
+            return body;
         }
     }
 }
