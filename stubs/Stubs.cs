@@ -64,7 +64,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On }
+    public enum ShadowCastingMode { On }
 }
 
 namespace RoR2
@@ -160,7 +160,7 @@ namespace BepInEx
     public class BepInDependency : Attribute
     {
         public BepInDependency(string DependencyGUID, DependencyFlags Flags) { }
-        public enum DependencyFlags { HardDependency = 1 }
+        public enum DependencyFlags { HardDependency }
     }
 
     public abstract class BaseUnityPlugin : MonoBehaviour { }
